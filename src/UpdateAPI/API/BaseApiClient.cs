@@ -4,6 +4,7 @@ using System.Net;
 using NORRIRIA.UpdateAPI.Helper;
 using NORRIRIA.UpdateAPI.Models;
 using NORRIRIA.UpdateAPI.Models.API;
+using NORRIRIA.Extension;
 using StringExtension = NORRIRIA.Extension.StringExtensions;
 
 namespace NORRIRIA.UpdateAPI.API
