@@ -34,9 +34,7 @@ namespace NORRIRIA.UpdateAPI.API
 				RequestData = requestData
 			};
 
-			var responseData = await Post(url, request);
-
-			return responseData;
+			return await Post(url, request);
 		}
 		#endregion
 
@@ -65,8 +63,7 @@ namespace NORRIRIA.UpdateAPI.API
 				if (responseStream != null) responseStream.CopyTo(ms);
 				response.Close();
 
-				var responseData = ms.ToArray();
-				var dcsResponse = SerializerHelper.DeserializeBois<ELLATRAResponse>(responseData);
+				var dcsResponse = SerializerHelper.DeserializeBois<ELLATRAResponse>(ms.ToArray());
 				dcsResponse.ResponseStatus = HttpStatusCode.OK;
 
 				return dcsResponse;

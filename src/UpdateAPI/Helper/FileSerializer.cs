@@ -15,7 +15,7 @@ namespace NORRIRIA.UpdateAPI.Helper
         {
             try
             {
-                strPath = NORRIRIA.Extension.DirFile.GetRootPath(strPath);
+                strPath = DirFile.GetRootPath(strPath);
                 using (FileStream stream = new FileStream(strPath, FileMode.OpenOrCreate))
                 {
                     var output = false;
@@ -26,9 +26,8 @@ namespace NORRIRIA.UpdateAPI.Helper
                         binFormat.Serialize(stream, serialize);
                         output = true;
                     }
-                    catch (SerializationException e)
+                    catch (SerializationException)
                     {
-                        var _serializationErrors = e.Message;
                         output = false;
                     }
                     stream.Close();
@@ -47,7 +46,7 @@ namespace NORRIRIA.UpdateAPI.Helper
         {
             try
             {
-                strPath = NORRIRIA.Extension.DirFile.GetRootPath(strPath);
+                strPath = DirFile.GetRootPath(strPath);
                 using (FileStream stream = new FileStream(strPath, FileMode.Open))
                 {
                     DBConfig output = new DBConfig();

@@ -156,8 +156,7 @@ namespace NORRIRIA.UpdateAPI.Helper
                         (current, obj) =>
                             current + ("\\n---------------------------------------------\\n" + (string.IsNullOrEmpty(obj) ? "null" : obj)));
             }
-            var total = result + jsonFurther;
-            return total;
+            return result + jsonFurther;
         }
     }
 }
