@@ -41,11 +41,11 @@ namespace NORRIRIA.UpdateAPI.Helper
                 }
 
                 viTri[5] = (int)(so / 1.0E+15);
-                so = so - double.Parse(viTri[5].ToString()) * 1.0E+15;
+                so = so - viTri[5] * 1.0E+15;
                 viTri[4] = (int)(so / 1.0E+12);
-                so = so - double.Parse(viTri[4].ToString()) * 1.0E+12;
+                so = so - viTri[4] * 1.0E+12;
                 viTri[3] = (int)(so / 1.0E+09);
-                so = so - double.Parse(viTri[3].ToString()) * 1.0E+09;
+                so = so - viTri[3] * 1.0E+09;
                 viTri[2] = (int)(so / 1.0E+06);
                 viTri[1] = (int)((so % 1.0E+06) / 1000);
                 viTri[0] = (int)(so % 1000);
