@@ -15,7 +15,7 @@ namespace NORRIRIA.UpdateAPI.API
         public static string ConsumerSecret = ConfigurationManager.AppSettings["ELLATRA.PublicAPIClient.ConsumerSecret"];
         public static string Publickey = ConfigurationManager.AppSettings["ELLATRA.PublicAPIClient.RSAPublickey"];
         public static string DomainName = ConfigurationManager.AppSettings["ELLATRA.PublicAPIClient.URL"];
-        private DBConfig _dbClient;
+        private DBConfig _dbConfig;
 
         public static event EventHandler SessionExpired;
         public static bool IsSessionExpire { get; set; }
@@ -25,15 +25,15 @@ namespace NORRIRIA.UpdateAPI.API
             #region DomainName
             if (DirFile.FileExists(@"Files\dbconfig.dat"))
             {
-                _dbClient = FileSerializer.Deserialize(@"Files\dbconfig.dat");
-                if (StringExtension.IsEmpty(_dbClient.UrlAPI))
+                _dbConfig = FileSerializer.Deserialize(@"Files\dbconfig.dat");
+                if (StringExtension.IsEmpty(_dbConfig.UrlAPI))
                 {
-                    _dbClient.UrlAPI = "http://updates.example/";
+                    _dbConfig.UrlAPI = "http://updates.example/";
                 }
             }
-            if (_dbClient != null && StringExtension.HasValue(_dbClient.UrlAPI))
+            if (_dbConfig != null && StringExtension.HasValue(_dbConfig.UrlAPI))
             {
-                DomainName = StringExtension.GetString(_dbClient.UrlAPI);
+                DomainName = StringExtension.GetString(_dbConfig.UrlAPI);
             }
             #endregion
 
